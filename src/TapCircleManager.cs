@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Schedules fade after fadeDelay seconds. fade currently does nothing.
+/// </summary>
+public class TapCircleManager : MonoBehaviour
+{
+
+    public float fadeDuration = 0.5f;
+    public float fadeDelay;
+    public float fadeTo;
+    public GameObject circle;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        Invoke("fade", fadeDelay);
+    }
+
+    public void fade()
+    {
+
+    }
+}
