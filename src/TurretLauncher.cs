@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using UnityEngine.SocialPlatforms.Impl;
 
 /// <summary>
 /// Lifts the turret away along -Z with an accelerating speed after a level is completed.
