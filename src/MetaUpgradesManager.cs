@@ -241,5 +241,6 @@ public class MetaUpgradesManager : MonoBehaviour
     }
 
     public static void OpenURL(string privacyPolicyUrl) {
+        Application.OpenURL(privacyPolicyUrl);
     }
 }

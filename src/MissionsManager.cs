@@ -64,9 +64,7 @@ public class MissionsManager : MonoBehaviour
                 nextSkillLevel = myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[i];
             }
         }
-        // Indexes skillUnlockLevels by a level value rather than by nextSkillNumber, so that value
-        // must also be a valid index.
-        nextSkillText.text = "Beat level " + myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[nextSkillLevel] + " to unlock new skill" ;
+        nextSkillText.text = "Beat level " + myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[nextSkillNumber] + " to unlock new skill" ;
     }
 
     // Update is called once per frame

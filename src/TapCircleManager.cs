@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Schedules fade after fadeDelay seconds. fade currently does nothing.
+/// Schedules fade after fadeDelay seconds; fade fades the circle's image to fadeTo.
 /// </summary>
 public class TapCircleManager : MonoBehaviour
 {
@@ -20,6 +20,6 @@ public class TapCircleManager : MonoBehaviour
 
     public void fade()
     {
-
+        circle.GetComponent<Image>().CrossFadeAlpha(fadeTo, fadeDuration, false);
     }
 }
