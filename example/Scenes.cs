@@ -40,7 +40,7 @@ public static class Scenes
         metaGameManager.skillUnlockLevels = new[] { 1, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 5 };
         Make("MetaGameManagerLoader").AddComponent<MetaGameManagerLoader>().metaGameManager = Engine.Prefab(meta);
         Make("UpgradesLoader").AddComponent<UpgradesLoader>().autoLoadNextLevelAfter = 2f;
-        Make("Title").AddComponent<FadeController>().text = Label("Title", "Dig and defend");
+        Make("Title").AddComponent<FadeController>().text = Label("Title", "Tap to turn the turret");
     }
 
     public static void Upgrades()
