@@ -59,6 +59,7 @@ public class MetaUpgradesManager : MonoBehaviour
         for (int u = 0; u < upgradesValues.Length; u++)
         {
             upgradeLevels[u] = myMetaGameManager.GetComponent<MetaGameManager>().upgradesLevels[u];
+            upgradesValues[u] = myMetaGameManager.GetComponent<MetaGameManager>().upgradesValuesToBeUsed[u];
             // Price is base times multiplier to the level, e.g. base 100, multiplier 1.5, level 2
             // gives 225.
             upgradePrices[u] = upgradesBasePrices[u] * Mathf.Pow(upgradesMultipliers[u], upgradeLevels[u]);

@@ -80,6 +80,12 @@ public class BaseTests : GameTest
         Meta.Load();
         Assert.Equal(80f, Meta.currencyObtained);
 
+        Load("Upgrades");
+        Scenes.upgrades.ShowUpgradesPanel();
+        Scenes.upgrades.buyUpgrade();
+        Assert.Equal(0.24f, Meta.upgradesValuesToBeUsed[0]);
+
+        upgrades = Scenes.upgrades;
         upgrades.CloseUpgradesPanel();
         Assert.False(upgrades.upgradesPanel.activeSelf);
         upgrades.ShowCreditsPanel();

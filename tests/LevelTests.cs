@@ -108,7 +108,7 @@ public class LevelTests : GameTest
     {
         Level();
         PlayersTurret turret = Scenes.turret;
-        Warrior far = Enemy(0, 0.9f, 1.2f, 30f), near = Enemy(0, 0f, 1.6f, 30f);
+        Warrior near = Enemy(0, 0f, 1.6f, 30f), far = Enemy(0, 0.9f, 1.2f, 30f);
         Engine.Frame();
         Assert.Equal(13f, Shot(near));
         Assert.Equal(30f, far.enemyCurrentHealth);
