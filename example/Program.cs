@@ -50,7 +50,7 @@ public static class Program
             upgrades.buyUpgrade();
             Say(upgrades.upgradeLevels[upgrades.currentUpgradeID] > level
                 ? "Bought " + building + " for " + price + ": level " + upgrades.upgradeLevels[upgrades.currentUpgradeID] + ", next price " + upgrades.currentUpgradePriceText.text + ", currency " + upgrades.currencyText.text
-                : building + " costs " + price + ": not enough currency (" + upgrades.currencyText.text + ")");
+                : building + (price == "MAXED OUT" ? " is maxed out" : " costs " + price + ": not enough currency (" + upgrades.currencyText.text + ")"));
             upgrades.ListUpgradesRight();
         }
         Say(upgrades.currentUpgBuildingDesc.text);

@@ -2,7 +2,8 @@
 // It is not the engine: one Frame() wakes and starts new scripts, advances scaled time, runs
 // FixedUpdate, sends OnTriggerEnter2D for circles that begin to overlap, runs Update, then due
 // Invoke calls, due destroys and a requested scene load. Messages are found by name, as the
-// engine does. Scenes have no files: the host's layOut builds the named scene in code.
+// engine does, and a script's exception is logged without stopping the frame. Scenes have no
+// files: the host's layOut builds the named scene in code.
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -152,7 +153,15 @@ namespace UnityEngine
         {
             System.Type[] parameters = other == null ? System.Type.EmptyTypes : new[] { typeof(Collider2D) };
             MethodInfo m = target.GetType().GetMethod(method, AnyInstance, null, parameters, null);
-            m?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, other == null ? null : new object[] { other }, null);
+            // As in the engine, a script's exception is logged and the frame goes on.
+            try
+            {
+                m?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, other == null ? null : new object[] { other }, null);
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogError(e.GetType().Name + " in " + target.GetType().Name + "." + method + ": " + e.Message);
+            }
         }
 
         // Copies an object with its children and components; references inside the copied
