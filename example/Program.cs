@@ -106,7 +106,8 @@ public static class Program
             {
                 tapped = true;
                 Engine.Run(0.4f);
-                Say("Tap: the turret turns to " + Where(turret.transform.position) + ", tutorial shown: " + siege.tutorialText.activeSelf);
+                Say("Tap: the turret turns to " + Where(turret.transform.position) + ", tutorial shown: " + siege.tutorialText.activeSelf
+                    + ", tap circle faded to " + turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>().alpha);
             }
         }
         Say(siege.levelResultText.text + ": currency " + siege.currencyObtainedText.text + ", people saved " + siege.peopleSavedNumberText.text);
