@@ -141,7 +141,7 @@ public class BaseTests : GameTest
         Scenes.scenesManager.StartActionPhase();
         Engine.Run(0.4f);
         Assert.True(cityTurret.transform.GetChild(0).gameObject.activeSelf);
-        Assert.True(cityTurret.transform.position.z < -0.801f);
+        Assert.True(cityTurret.transform.position.z < -0.95f);
         Assert.Null(GameObject.FindWithTag("SiegeManager"));
         Engine.Run(0.2f);
         Assert.NotNull(GameObject.FindWithTag("SiegeManager"));
