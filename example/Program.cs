@@ -69,22 +69,22 @@ public static class Program
         Engine.Frame();
         Say("Briefing: " + siege.enemyNameFirst.text + " (" + siege.enemyDescFirst.text + ") and " + siege.enemyNameSecond.text + " (" + siege.enemyDescSecond.text + "); time scale " + Time.timeScale);
         siege.CloseBriefingPanel();
-        bool shot = false, tapped = false, paused = false;
-        float kills = 0;
-        while (!siege.missionAccomplishedPopUp.activeSelf && Time.time < 300f)
+        bool shot = false, killed = false, tapped = false, paused = false;
+        float start = Time.time;
+        while (!siege.missionAccomplishedPopUp.activeSelf && Time.time < start + 300f)
         {
             Engine.Frame();
             if (!shot && turret != null && turret.comboCounter > 0)
             {
                 shot = true;
-                Say("Enemies come; the turret shoots: " + Scenes.siege.enemyNameFirst.text + " and " + siege.enemyNameSecond.text + " in range of " + turret.attackRadius);
+                Say("Enemies come and the turret shoots, at range " + turret.attackRadius);
             }
-            if (turret != null && turret.xpCollectedText.text != "XP: 0/40" && kills == 0)
+            if (!killed && turret != null && turret.xpCollected > 0)
             {
-                kills = 1;
+                killed = true;
                 Say("First kill: " + turret.xpCollectedText.text);
             }
-            if (!paused && Time.time > 5f)
+            if (!paused && Time.time > start + 5f)
             {
                 paused = true;
                 siege.PauseTheGame();
