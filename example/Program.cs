@@ -107,7 +107,8 @@ public static class Program
                 tapped = true;
                 Engine.Run(0.4f);
                 Say("Tap: the turret turns to " + Where(turret.transform.position) + ", tutorial shown: " + siege.tutorialText.activeSelf
-                    + ", tap circle faded to " + turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>().alpha);
+                    + ", tap circle at " + Where(turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>().transform.position)
+                    + " faded to " + turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>().alpha);
             }
         }
         Say(siege.levelResultText.text + ": currency " + siege.currencyObtainedText.text + ", people saved " + siege.peopleSavedNumberText.text);
@@ -135,8 +136,7 @@ public static class Program
             if (Vector3.Distance(enemy.transform.position, Vector3.zero) < (nearest == null ? 1.6f : Vector3.Distance(nearest.transform.position, Vector3.zero)))
                 nearest = enemy;
         if (nearest == null || Side(nearest.transform.position) == Side(at)) return false;
-        Input.touches.Add(new Touch { phase = TouchPhase.Began });
-        turret.DrawAFeedbackCircle(at.x * 100f, at.y * 100f);
+        Input.touches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2(at.x * 100f, at.y * 100f) });
         Engine.Frame();
         return true;
     }

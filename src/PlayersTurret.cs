@@ -84,6 +84,7 @@ public class PlayersTurret : MonoBehaviour
                 {
                     Debug.Log("Touch Caught!");
                     RotateTurret();
+                    DrawAFeedbackCircle(Input.GetTouch(i).position.x, Input.GetTouch(i).position.y);
                     tutorialText.gameObject.SetActive(false);
                 }
             }

@@ -80,5 +80,5 @@ public abstract class GameTest
         return texts;
     }
 
-    protected static void Tap() => Input.touches.Add(new Touch { phase = TouchPhase.Began });
+    protected static void Tap(float x = 0f, float y = 0f) => Input.touches.Add(new Touch { phase = TouchPhase.Began, position = new Vector2(x, y) });
 }

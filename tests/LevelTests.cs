@@ -168,14 +168,16 @@ public class LevelTests : GameTest
     {
         Level();
         PlayersTurret turret = Scenes.turret;
-        Tap();
-        turret.DrawAFeedbackCircle(10f, 20f);
+        Tap(10f, 20f);
         Engine.Run(0.5f);
         Assert.Equal(-0.8f, turret.transform.position.x, 4);
         Assert.Equal(0f, turret.transform.position.y, 4);
         Assert.False(Scenes.siege.tutorialText.activeSelf);
-        Image circle = Assert.Single(Named("TapCircle")).GetComponent<Image>();
-        Assert.Equal(0f, circle.alpha);
+        GameObject circle = Assert.Single(Named("TapCircle"));
+        Assert.Equal(10f, circle.transform.position.x);
+        Assert.Equal(20f, circle.transform.position.y);
+        Assert.Same(turret.myTextCanvasGameObject.transform, circle.transform.parent);
+        Assert.Equal(0f, circle.GetComponent<Image>().alpha);
         Tap();
         Engine.Run(0.5f);
         Assert.Equal(-0.8f, turret.transform.position.y, 4);

@@ -19,6 +19,7 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase;
+        public Vector2 position;
     }
 
     // The host adds this frame's touches; Engine.Frame clears them when the frame ends.

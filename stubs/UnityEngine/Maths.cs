@@ -1,8 +1,19 @@
-// Stand-in for the Unity engine's maths types (Vector3, Quaternion, Mathf, Random): the members
+// Stand-in for the Unity engine's maths types (Vector2, Vector3, Quaternion, Mathf, Random): the members
 // the game calls, with the engine's conventions (degrees, Euler order z then x then y, float
 // Random.Range bounds inclusive and the int upper bound excluded).
 namespace UnityEngine
 {
+    public struct Vector2
+    {
+        public float x, y;
+
+        public Vector2(float x, float y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+    }
+
     public struct Vector3
     {
         public float x, y, z;
