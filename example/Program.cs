@@ -106,9 +106,9 @@ public static class Program
             {
                 tapped = true;
                 Engine.Run(0.4f);
+                UnityEngine.UI.Image circle = turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>();
                 Say("Tap: the turret turns to " + Where(turret.transform.position) + ", tutorial shown: " + siege.tutorialText.activeSelf
-                    + ", tap circle at " + Where(turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>().transform.position)
-                    + " faded to " + turret.myTextCanvasGameObject.GetComponentInChildren<UnityEngine.UI.Image>().alpha);
+                    + ", tap circle at " + Where(circle.transform.position) + " faded to " + circle.alpha);
             }
         }
         Say(siege.levelResultText.text + ": currency " + siege.currencyObtainedText.text + ", people saved " + siege.peopleSavedNumberText.text);
