@@ -180,7 +180,7 @@ public static class Scenes
         skills.skillButtons = new GameObject[12];
         for (int i = 0; i < 12; i++)
         {
-            skills.skillButtons[i] = Make("SkillButton" + i, active: i < 11);
+            skills.skillButtons[i] = Make("SkillButton" + i);
             skills.skillButtons[i].transform.SetParent(turret.skillSelectionPanel.transform);
         }
         MinesSpawner mines = turretObject.AddComponent<MinesSpawner>();

@@ -54,14 +54,15 @@ public class MissionsManager : MonoBehaviour
         }
         currentMissionNumberText.text = "Level " + currentMissionNumber.ToString();
 
-        // Keeps the last unlock level that the current mission already exceeds, so the list must
-        // be in ascending order for this to find the latest one.
+        // Takes the first unlock level that the current mission has not reached yet, so the list
+        // must be in ascending order for this to find the next one.
         for (int i = 0; i < myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels.Length; i++)
         {
-            if (currentMissionNumber > myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[i])
+            if (currentMissionNumber < myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[i])
             {
                 nextSkillNumber = i;
                 nextSkillLevel = myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[i];
+                break;
             }
         }
         nextSkillText.text = "Beat level " + myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[nextSkillNumber] + " to unlock new skill" ;

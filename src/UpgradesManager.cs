@@ -26,9 +26,8 @@ public class UpgradesManager : MonoBehaviour
     {
         GameObject myMetaGameManager = GameObject.FindGameObjectWithTag("MetaGameManager");
 
-        // The loop stops one short, so the last skill button keeps its scene state. skillButtons
-        // needs at least as many entries as the loop visits.
-        for (int i = 0; i < myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels.Length - 1; i++)
+        // skillButtons needs at least as many entries as there are unlock levels.
+        for (int i = 0; i < myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels.Length; i++)
         {
             if (myMetaGameManager.GetComponent<MetaGameManager>().currentMissionNumber < myMetaGameManager.GetComponent<MetaGameManager>().skillUnlockLevels[i])
             {

@@ -30,19 +30,19 @@ public class BaseTests : GameTest
     public void ANewMissionAdvancesAndIsShown()
     {
         Load("MainMenu");
-        Meta.currentMissionNumber = 4;
+        Meta.currentMissionNumber = 2;
         Load("Upgrades");
         MissionsManager missions = Scenes.missions;
 
-        Assert.Equal(5, Meta.currentMissionNumber);
+        Assert.Equal(3, Meta.currentMissionNumber);
         Assert.Equal(102f, Meta.currentMissionObjective);
-        Assert.Equal(2, Meta.currentMissionMaterial);
-        Assert.Same(Meta.missionGroundMaterials[2], missions.groundGameObject.GetComponent<MeshRenderer>().material);
-        Assert.Equal("Level 5", missions.currentMissionNumberText.text);
+        Assert.Equal(1, Meta.currentMissionMaterial);
+        Assert.Same(Meta.missionGroundMaterials[1], missions.groundGameObject.GetComponent<MeshRenderer>().material);
+        Assert.Equal("Level 3", missions.currentMissionNumberText.text);
         Assert.Equal("Beat level 4 to unlock new skill", missions.nextSkillText.text);
         Meta.currentMissionNumber = 0;
         Meta.Load();
-        Assert.Equal(5, Meta.currentMissionNumber);
+        Assert.Equal(3, Meta.currentMissionNumber);
         Assert.False(Meta.isNewMission);
 
         missions.ShowMissionsPanel();
@@ -50,7 +50,7 @@ public class BaseTests : GameTest
         missions.CloseMissionsPanel();
         Assert.False(missions.missionsPanel.activeSelf);
         Load("Upgrades");
-        Assert.Equal(5, Meta.currentMissionNumber);
+        Assert.Equal(3, Meta.currentMissionNumber);
     }
 
     private static MetaUpgradesManager Base(float currency)
