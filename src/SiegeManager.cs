@@ -126,17 +126,16 @@ public class SiegeManager : MonoBehaviour
         // A new game picks a fresh lineup and saves it; a resumed game reuses the saved enemy
         // types so a retry faces the same pair.
         if (isNewGame == true) {
-            // The int overload of Random.Range excludes the upper bound, so lastLineupUnlocked
-            // itself is never picked.
-            enemiesLineup = Random.Range(0, lastLineupUnlocked);
+            // The int overload of Random.Range excludes the upper bound, so one is added to let
+            // lastLineupUnlocked itself be picked.
+            enemiesLineup = Random.Range(0, lastLineupUnlocked + 1);
 
-            // Rerolls until the lineup differs from the last one. If lastLineupUnlocked is 1, only
-            // 0 can come up, so this never ends when the previous lineup was 0. It also throws if
-            // lastLineupUnlocked is 0, because Random.Range then returns 0 and the loop exits only
-            // when the previous lineup is not 0.
+            // Rerolls until the lineup differs from the last one. Only 0 can come up if
+            // lastLineupUnlocked is 0, so the loop then exits only when the previous lineup is not
+            // 0.
             do {
           
-                    enemiesLineup = Random.Range(0, lastLineupUnlocked);
+                    enemiesLineup = Random.Range(0, lastLineupUnlocked + 1);
 
             } while (enemiesLineup == previousEnemiesLineup);
 
@@ -273,7 +272,7 @@ public class SiegeManager : MonoBehaviour
             if (other.tag == "Enemy")
             {
                 // Further enemies arriving within that second each queue another EndActionPhase
-                // call.
+                // call, which returns once the level has ended.
                 Invoke("EndActionPhase", 1f);
             }
 
@@ -291,10 +290,14 @@ public class SiegeManager : MonoBehaviour
 
     /// <summary>
     /// Failure path. It awards collected currency but resets the saved count and does not add it to
-    /// the meta total.
+    /// the meta total. It does nothing once the level has failed or been completed.
     /// </summary>
     public void EndActionPhase()
     {
+        if (isSiegeFailed)
+        {
+            return;
+        }
         Debug.Log("Siege Failed");
         peopleSavedNumber = 0;
         peopleSavedNumberText.text = peopleSavedNumber.ToString();

@@ -33,11 +33,13 @@ public abstract class GameTest
         Engine.Frame();
     }
 
-    // The splash, which makes the MetaGameManager; the mission is saved for the level to load.
+    // The splash, which makes the MetaGameManager; the mission is saved for the level to load,
+    // with lineup 1 as the last one, so that a new game at mission 1 rolls lineup 0.
     protected static void StartGame(int mission = 1)
     {
         Load("MainMenu");
         Meta.currentMissionNumber = mission;
+        Meta.previousEnemiesLineup = 1;
         Meta.isNewMission = false;
         Meta.Save();
     }

@@ -64,15 +64,15 @@ public class OutcomeTests : GameTest
         Assert.Equal("Level 1: 38/70", digging.resourcesText.text);
     }
 
-    // An enemy that reaches the digger fails the level a second later.
+    // Two enemies that reach the digger together fail the level once, a second later.
     private static SiegeManager FailTheLevel()
     {
         SiegeManager siege = Level();
         Meta.currencyObtained = 5f;
         Scenes.digging.resourceCollected = 9f;
-        Warrior enemy = Enemy(0, 0f, -0.6f);
+        Warrior enemy = Enemy(0, 0f, -0.6f), second = Enemy(0, 0f, -0.62f, 1000f);
         Engine.Run(0.6f);
-        Assert.True(enemy == null);
+        Assert.True(enemy == null && second == null);
         Assert.Equal("", siege.levelResultText.text);
         Engine.Run(1f);
         return siege;
