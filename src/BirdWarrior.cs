@@ -58,20 +58,20 @@ public class BirdWarrior : MonoBehaviour
         targetDirection = targetAngle + 180;
         if (targetDirection >= 360f)
         {
-            transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z - targetDirection);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z - targetDirection);
         }
     }
 
     public void TakeDamage(float damageDone)
     {
         enemyCurrentHealth -= damageDone;
-        // Square root of the remaining fraction, e.g. 2.5 of 10 health gives 0.5; Abs keeps
-        // overkill from producing NaN.
-        float damagePercentage = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / enemyMaxHealth));
+        // Square root of the fraction this hit leaves, e.g. 10 down to 2.5 health gives 0.5; Abs
+        // keeps overkill from producing NaN.
+        float damagePercentage = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth + damageDone)));
         GameObject siegeManager = GameObject.FindWithTag("SiegeManager");
         GameObject damagedEnemy = gameObject.transform.GetChild(0).gameObject;
-        // The child shrinks multiplicatively, so each hit compounds on the scale left by earlier
-        // hits.
+        // The child shrinks multiplicatively, so after several hits its scale follows the health
+        // ratio.
         damagedEnemy.transform.localScale = new Vector3(damagedEnemy.transform.localScale.x * damagePercentage, damagedEnemy.transform.localScale.y * damagePercentage, damagedEnemy.transform.localScale.z);
         // Health below 1 counts as dead, so fractional remainders under 1 also kill.
         if (enemyCurrentHealth < 1)

@@ -63,8 +63,8 @@ public class RegeneratingWarrior : MonoBehaviour
         
         Debug.Log(targetDirection.ToString());
 
-        // Quaternion x/y/z components, not Euler angles, are passed here and in MoveToTarget, so
-        // only targetDirection really sets the facing.
+        // Quaternion x/y/z components, not Euler angles, are passed here; MoveToTarget then sets
+        // the facing from targetDirection alone.
         transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, transform.rotation.z - targetDirection);
         
         enemyCurPosX = enemySpawnX;
@@ -85,7 +85,7 @@ public class RegeneratingWarrior : MonoBehaviour
         enemyFunnyRotationX = Mathf.Sin(enemyFunnyRotationArgument * 2f) * 1.5f;
         enemyFunnyRotationY = Mathf.Sin(enemyFunnyRotationArgument) * 1.5f;
 
-        transform.rotation = Quaternion.Euler(transform.rotation.x + enemyFunnyRotationX, transform.rotation.y + enemyFunnyRotationY, transform.rotation.z - targetDirection);
+        transform.rotation = Quaternion.Euler(enemyFunnyRotationX, enemyFunnyRotationY, -targetDirection);
     }
 
     public void Regenerate()
@@ -95,9 +95,9 @@ public class RegeneratingWarrior : MonoBehaviour
         enemyCurrentHealth = enemyCurrentHealth + enemyHealthGrowth;
         movementSpeed = movementSpeed*movementSpeedReduction;
         var childObj = gameObject.transform.GetChild(0).gameObject;
-        // Scale factor is relative to the current sprite scale, so growth compounds: from 10 to 40
-        // health the sprite doubles in size.
-        var spriteScale = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / enemyMaxHealth));
+        // Scale factor is relative to the health before the growth, so the sprite stays at the
+        // square root of health: from 10 to 40 health the sprite doubles in size.
+        var spriteScale = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth - enemyHealthGrowth)));
         childObj.transform.localScale = new Vector3(childObj.transform.localScale.x * spriteScale, childObj.transform.localScale.y * spriteScale, childObj.transform.localScale.z);
 
         enemyMaxHealth = enemyCurrentHealth;
@@ -107,9 +107,9 @@ public class RegeneratingWarrior : MonoBehaviour
     public void TakeDamage(float damageDone)
     {
         enemyCurrentHealth = enemyCurrentHealth - damageDone;
-        // Shrinks by the square root of the remaining fraction each hit, but the factor multiplies
-        // the current scale, so repeated hits shrink it more than the health ratio alone.
-        float spriteScale = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / enemyMaxHealth));
+        // Shrinks by the square root of the fraction this hit leaves, so after repeated hits the
+        // scale still follows the health ratio.
+        float spriteScale = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth + damageDone)));
 
         GameObject mySiegeManager = GameObject.FindWithTag("SiegeManager");
 

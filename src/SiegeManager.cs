@@ -414,8 +414,8 @@ public class SiegeManager : MonoBehaviour
         diggerShakingRotationX = Mathf.Sin(diggerShakingRotationArgument) * 0.4f;
         diggerShakingRotationY = Mathf.Sin(diggerShakingRotationArgument) * 0.4f;
 
-        // transform.rotation.x and .y are quaternion components, not Euler angles.
-        transform.rotation = Quaternion.Euler(this.transform.rotation.x + diggerShakingRotationX, this.transform.rotation.y + diggerShakingRotationY, this.transform.rotation.z);
+        // The shake is set around zero on x and y, and the digger keeps its z angle.
+        transform.rotation = Quaternion.Euler(diggerShakingRotationX, diggerShakingRotationY, this.transform.eulerAngles.z);
 
     }
 

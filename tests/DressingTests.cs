@@ -72,7 +72,10 @@ public class DressingTests : GameTest
         Assert.Equal(0.09f, warrior.movementSpeed, 4);
         Assert.Equal(2f, warrior.transform.GetChild(0).localScale.x, 4);
         Assert.True(warrior.transform.position.y > -3f);
-        warrior.TakeDamage(40f);
+        warrior.TakeDamage(20f);
+        warrior.TakeDamage(10f);
+        Assert.Equal(1f, warrior.transform.GetChild(0).localScale.x, 4);
+        warrior.TakeDamage(10f);
         Assert.Equal(10f, Scenes.turret.xpCollected);
     }
 

@@ -58,6 +58,14 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
+        // The angles that Euler turns back into this rotation, each from 0 to 360.
+        public Vector3 eulerAngles => new Vector3(
+            Degrees(System.Math.Asin(System.Math.Clamp(2f * (w * x - y * z), -1f, 1f))),
+            Degrees(System.Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y))),
+            Degrees(System.Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z))));
+
+        private static float Degrees(double radians) => ((float)radians * Mathf.Rad2Deg + 360f) % 360f;
+
         internal static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             float length = Vector3.Distance(axis, Vector3.zero), half = angle * Mathf.Deg2Rad / 2f, s = Mathf.Sin(half) / length;

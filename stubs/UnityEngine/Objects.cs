@@ -120,6 +120,7 @@ namespace UnityEngine
         internal Transform parent;
         internal readonly List<Transform> children = new List<Transform>();
         public Quaternion rotation = Quaternion.identity;
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 localScale = new Vector3(1f, 1f, 1f);
 
         public Vector3 position
