@@ -39,14 +39,14 @@ public class AdsManager : MonoBehaviour
     }
 
         // Check if UnityAds ready before calling Show method: (this is JUST IN CASE)
-        if (Advertisement.IsReady())
+        if (Advertisement.IsReady(placementID))
         {
             Advertisement.Show(placementID, options);
             Debug.Log("ShowRewardedVideo was called");
         }
         else
         {
-            Debug.Log("Ads not ready for default placement");
+            Debug.Log("Ads not ready for the rewarded placement");
         }
     }
 

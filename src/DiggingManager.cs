@@ -33,14 +33,12 @@ public class DiggingManager : MonoBehaviour
     {
         timeStampResource = Time.time + resourceCollectingCoolDown;
         mySiegeManager = GameObject.FindWithTag("SiegeManager");
-        // This runs before the mission number and goal are read below, so the first label shows
-        // the inspector values.
-        resourcesText.text = "Level " + currentMissionNumber.ToString() + ": " + resourceCollected + "/" + totalMissionObjective.ToString();
         GameObject myMetaGameManager = GameObject.FindGameObjectWithTag("MetaGameManager");
         currentMissionNumber = myMetaGameManager.GetComponent<MetaGameManager>().currentMissionNumber;
         // Goal grows by 3 per mission, e.g. mission 5 gives 37 + 15 = 52.
         currentMissionObjective = 37f + myMetaGameManager.GetComponent<MetaGameManager>().currentMissionNumber * 3f;
         totalMissionObjective = currentMissionObjective;
+        resourcesText.text = "Level " + currentMissionNumber.ToString() + ": " + resourceCollected + "/" + totalMissionObjective.ToString();
     }
 
 

@@ -211,9 +211,8 @@ public class MetaUpgradesManager : MonoBehaviour
         upgradeAvailableSign.gameObject.SetActive(false);
         for (int i = 0; i < upgradePrices.Length; i++)
         {
-            // The sign lights if any line is affordable, including lines already at
-            // maxUpgradeLevel.
-            if (upgradePrices[i] <= currencyBank)
+            // The sign lights if any line below maxUpgradeLevel is affordable.
+            if (upgradeLevels[i] < maxUpgradeLevel && upgradePrices[i] <= currencyBank)
             {
                 upgradeAvailableSign.gameObject.SetActive(true);
             }

@@ -84,12 +84,11 @@ public class SurvivorAtHome : MonoBehaviour
     {
         if (isTalking)
         {
-            // Advancing from the previous stamp rather than from now keeps the cadence fixed even
-            // when frames run late.
+            // The next phrase comes one cooldown from now, so a late start or resume speaks once.
             if (Time.time >= speechTimeStamp)
             {
                 SpeakRandomPhrase();
-                speechTimeStamp = speechTimeStamp + speechCooldown;
+                speechTimeStamp = Time.time + speechCooldown;
             }
         }
 
@@ -114,7 +113,7 @@ public class SurvivorAtHome : MonoBehaviour
 
         // Each call overwrites the rotation, so the Z angle stays at -targetDirection without
         // building up.
-        transform.rotation = Quaternion.Euler(this.transform.rotation.x + enemyFunnyRotationX, this.transform.rotation.y + enemyFunnyRotationY, this.transform.rotation.z - targetDirection);
+        transform.rotation = Quaternion.Euler(enemyFunnyRotationX, enemyFunnyRotationY, -targetDirection);
     }
 
     public void SpeakRandomPhrase()
@@ -127,8 +126,8 @@ public class SurvivorAtHome : MonoBehaviour
         newPosition = new Vector3(myCamera.WorldToScreenPoint(transform.position).x + textOffset, myCamera.WorldToScreenPoint(transform.position).y, 0f);
         GameObject newText = Instantiate(unitSpeechTextPrefab, newPosition, Quaternion.identity);
         newText.transform.SetParent(speechCanvasGameObject.transform);
-        // Always shows the first quote. unitQuotes must not be empty.
-        newText.GetComponentInChildren<UnityEngine.UI.Text>().text = unitQuotes[0].ToString();
+        // Shows one of the quotes at random. unitQuotes must not be empty.
+        newText.GetComponentInChildren<UnityEngine.UI.Text>().text = unitQuotes[UnityEngine.Random.Range(0, unitQuotes.Length)].ToString();
         Destroy(newText.gameObject, 3f);
 
 

@@ -76,7 +76,7 @@ public class Warrior : MonoBehaviour {
 		if (isTalking && Time.time >= speechTimeStamp)
 		{
 			SpeakRandomPhrase ();
-			speechTimeStamp = speechTimeStamp + speechCooldown;
+			speechTimeStamp = Time.time + speechCooldown;
 		}
 	}
 	void FixedUpdate()
@@ -109,7 +109,7 @@ public class Warrior : MonoBehaviour {
 		enemyFunnyRotationArgument = enemyFunnyRotationArgument + (movementSpeed * Time.deltaTime * 50.0f);
 		enemyFunnyRotationX = Mathf.Sin (enemyFunnyRotationArgument * 2.0f) * 1.5f;
 		enemyFunnyRotationY = Mathf.Sin (enemyFunnyRotationArgument) * 1.5f;
-		transform.rotation = Quaternion.Euler (transform.rotation.x + enemyFunnyRotationX, transform.rotation.y + enemyFunnyRotationY, transform.rotation.z - targetDirection);
+		transform.rotation = Quaternion.Euler (enemyFunnyRotationX, enemyFunnyRotationY, -targetDirection);
 	}
 	public void TakeDamage (float damageDone , int explosionIndex )
 	{
@@ -170,7 +170,7 @@ public class Warrior : MonoBehaviour {
 		Vector3 floatingTextPosition = new Vector3(myCamera.WorldToScreenPoint(transform.position).x + textOffset, myCamera.WorldToScreenPoint(transform.position).y, 0.0f);
 		GameObject kak = Instantiate(unitSpeechTextPrefab, floatingTextPosition , Quaternion.identity) as GameObject;
 		kak.transform.SetParent(speechCanvasGameObject.transform);
-		kak.GetComponentInChildren<Text>().text = unitQuotes[0].ToString();
+		kak.GetComponentInChildren<Text>().text = unitQuotes[Random.Range(0, unitQuotes.Length)].ToString();
 		Destroy(kak.gameObject, 3);
 	}
 	public void HighlightOnHit ()
