@@ -33,13 +33,14 @@ public abstract class GameTest
         Engine.Frame();
     }
 
-    // The splash, which makes the MetaGameManager; the mission is saved for the level to load,
-    // with lineup 1 as the last one, so that a new game at mission 1 rolls lineup 0.
+    // The splash, which makes the MetaGameManager; a new game at the mission is saved for the
+    // level to load, with lineup 1 as the last one, so that mission 1 rolls lineup 0.
     protected static void StartGame(int mission = 1)
     {
         Load("MainMenu");
         Meta.currentMissionNumber = mission;
         Meta.previousEnemiesLineup = 1;
+        Meta.isNewGame = true;
         Meta.isNewMission = false;
         Meta.Save();
     }

@@ -42,7 +42,6 @@ public class LevelTests : GameTest
         {
             StartGame(3);
             Meta.previousEnemiesLineup = previous;
-            Meta.isNewGame = true;
             Meta.Save();
             Load("ActionPhase");
             Assert.InRange(Scenes.siege.enemiesLineup, 0, 3);
@@ -50,7 +49,6 @@ public class LevelTests : GameTest
         }
         StartGame(1);
         Meta.previousEnemiesLineup = 0;
-        Meta.isNewGame = true;
         Meta.Save();
         Assert.True(System.Threading.Tasks.Task.Run(() => Load("ActionPhase")).Wait(5000));
         Assert.Equal(1, Scenes.siege.enemiesLineup);
