@@ -25,8 +25,7 @@ public class GroundSpawner : MonoBehaviour
     }
     public void SpawnGroundTile(int groundTileID)
     {
-        GameObject groundTile;
-        groundTile = Instantiate(groundTiles[groundTileID], new Vector3(groundTileSpawnX, groundTileSpawnY, groundTileSpawnZ), transform.rotation);
+        Instantiate(groundTiles[groundTileID], new Vector3(groundTileSpawnX, groundTileSpawnY, groundTileSpawnZ), transform.rotation);
         timeStampGroundTileSpawn = Time.time + groundTileSpawnCooldown;
     }
 

@@ -118,12 +118,11 @@ public class SurvivorAtHome : MonoBehaviour
 
     public void SpeakRandomPhrase()
     {
-        Vector3 newPosition;
         // With the int overload, the offset is -18 to 17 pixels.
         textOffset = UnityEngine.Random.Range(-18, 18);
        
         // Converts to screen space because the text lives on a screen-space canvas.
-        newPosition = new Vector3(myCamera.WorldToScreenPoint(transform.position).x + textOffset, myCamera.WorldToScreenPoint(transform.position).y, 0f);
+        Vector3 newPosition = new Vector3(myCamera.WorldToScreenPoint(transform.position).x + textOffset, myCamera.WorldToScreenPoint(transform.position).y, 0f);
         GameObject newText = Instantiate(unitSpeechTextPrefab, newPosition, Quaternion.identity);
         newText.transform.SetParent(speechCanvasGameObject.transform);
         // Shows one of the quotes at random. unitQuotes must not be empty.

@@ -122,9 +122,8 @@ public class Warrior : MonoBehaviour {
 		healthScaler = Mathf.Sqrt ( Mathf.Abs ( enemyNewHealth / enemyCurrentHealth ) );
 		enemyCurrentHealth = enemyNewHealth;
 		GameObject siegeManager = GameObject.FindWithTag ("SiegeManager");
-		Vector3 here;
-		here = new Vector3 (transform.position.x, transform.position.y, transform.position.z - 0.15f);
-		siegeManager.GetComponent<SiegeManager> ().ReleaseParticles (here, explosionIndex);
+		Vector3 particlesPosition = new Vector3 (transform.position.x, transform.position.y, transform.position.z - 0.15f);
+		siegeManager.GetComponent<SiegeManager> ().ReleaseParticles (particlesPosition, explosionIndex);
 		GameObject enemyHealthBar = gameObject.transform.GetChild (0).gameObject;
 		enemyHealthBar.transform.localScale = new Vector3 (enemyHealthBar.transform.localScale.x * healthScaler, enemyHealthBar.transform.localScale.y * healthScaler, enemyHealthBar.transform.localScale.z );
 
@@ -168,10 +167,10 @@ public class Warrior : MonoBehaviour {
 		// The text is placed in screen space, so it lines up with the enemy only on a screen-space
 		// canvas.
 		Vector3 floatingTextPosition = new Vector3(myCamera.WorldToScreenPoint(transform.position).x + textOffset, myCamera.WorldToScreenPoint(transform.position).y, 0.0f);
-		GameObject kak = Instantiate(unitSpeechTextPrefab, floatingTextPosition , Quaternion.identity) as GameObject;
-		kak.transform.SetParent(speechCanvasGameObject.transform);
-		kak.GetComponentInChildren<Text>().text = unitQuotes[Random.Range(0, unitQuotes.Length)].ToString();
-		Destroy(kak.gameObject, 3);
+		GameObject speechText = Instantiate(unitSpeechTextPrefab, floatingTextPosition , Quaternion.identity);
+		speechText.transform.SetParent(speechCanvasGameObject.transform);
+		speechText.GetComponentInChildren<Text>().text = unitQuotes[Random.Range(0, unitQuotes.Length)].ToString();
+		Destroy(speechText.gameObject, 3);
 	}
 	public void HighlightOnHit ()
 	{
