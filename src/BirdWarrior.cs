@@ -24,11 +24,10 @@ public class BirdWarrior : MonoBehaviour
 
     void Start()
     {
-        GameObject mySiegeManager = GameObject.FindGameObjectWithTag("MetaGameManager");
-        GameObject mySiegeManager1 = GameObject.FindWithTag("SiegeManager");
+        GameObject myMetaGameManager = GameObject.FindGameObjectWithTag("MetaGameManager");
         // Extra XP per kill comes from the persistent upgrade values, indexed by warriorType, so
         // warriorType must be a valid upgrade index.
-        bonusXPReward = mySiegeManager.GetComponent<MetaGameManager>().upgradesValuesToBeUsed[warriorType];
+        bonusXPReward = myMetaGameManager.GetComponent<MetaGameManager>().upgradesValuesToBeUsed[warriorType];
         enemyCurrentHealth = enemyMaxHealth;
         enemyFunnyRotationArgument = 0f;
     }
@@ -68,7 +67,6 @@ public class BirdWarrior : MonoBehaviour
         // Square root of the fraction this hit leaves, e.g. 10 down to 2.5 health gives 0.5; Abs
         // keeps overkill from producing NaN.
         float damagePercentage = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth + damageDone)));
-        GameObject siegeManager = GameObject.FindWithTag("SiegeManager");
         GameObject damagedEnemy = gameObject.transform.GetChild(0).gameObject;
         // The child shrinks multiplicatively, so after several hits its scale follows the health
         // ratio.

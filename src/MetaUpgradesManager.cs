@@ -102,7 +102,6 @@ public class MetaUpgradesManager : MonoBehaviour
                 upgradePrices[currentUpgradeID] = upgradesBasePrices[currentUpgradeID] * Mathf.Pow(upgradesMultipliers[currentUpgradeID], upgradeLevels[currentUpgradeID]);
 
                 //main manipulations
-                GameObject myUpgradeBuilding1n = GameObject.FindGameObjectWithTag("UpgBuildingFirst");
                 upgBuildings[currentUpgradeID].gameObject.transform.position = upgBuildings[currentUpgradeID].gameObject.transform.position + positionShiftByUpg;
                 myMetaGameManager.GetComponent<MetaGameManager>().Save();
             }

@@ -10,7 +10,6 @@ public class Mine : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GameObject myTurret = GameObject.FindWithTag("Turret");
     }
 
     // Update is called once per frame

@@ -111,8 +111,6 @@ public class RegeneratingWarrior : MonoBehaviour
         // scale still follows the health ratio.
         float spriteScale = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth + damageDone)));
 
-        GameObject mySiegeManager = GameObject.FindWithTag("SiegeManager");
-
         var childObj = gameObject.transform.GetChild(0).gameObject;
         childObj.transform.localScale = new Vector3(childObj.transform.localScale.x * spriteScale, childObj.transform.localScale.y * spriteScale, childObj.transform.localScale.z);
         // Below 1 counts as dead, so fractional health between 0 and 1 still kills.

@@ -73,9 +73,6 @@ public class SurvivorAtHome : MonoBehaviour
         speechTimeStamp = Time.time + speechCooldown;
 
 
-        GameObject myMetaGameManager = GameObject.FindGameObjectWithTag("MetaGameManager");
-
-
         enemyFunnyRotationArgument = 0f;
     }
 
