@@ -161,7 +161,7 @@ public class MetaUpgradesManager : MonoBehaviour
     {
         currentUpgBuilding = upgBuildings[currentUpgradeID];
         currentUpgBuilding.GetComponent<MeshRenderer>().material = selectedBuildingMat;
-        currentUpgBuildingName.text = upgBuildingNames[currentUpgradeID].ToString();
+        currentUpgBuildingName.text = upgBuildingNames[currentUpgradeID];
         upgradePrices[currentUpgradeID] = upgradesBasePrices[currentUpgradeID] * Mathf.Pow(upgradesMultipliers[currentUpgradeID], upgradeLevels[currentUpgradeID]);
         currentUpgradePriceText.text = upgradePrices[currentUpgradeID].ToString();
         if (upgradeLevels[currentUpgradeID] == maxUpgradeLevel)

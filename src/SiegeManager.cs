@@ -161,11 +161,11 @@ public class SiegeManager : MonoBehaviour
 
         // enemiesNames, enemiesDescriptions and enemySpawnCooldownsInSeconds are all indexed by
         // enemy type and must be the same length as warriors.
-        enemyNameFirst.text = enemiesNames[enemySpawnType1].ToString();
-        enemyDescFirst.text = enemiesDescriptions[enemySpawnType1].ToString();
+        enemyNameFirst.text = enemiesNames[enemySpawnType1];
+        enemyDescFirst.text = enemiesDescriptions[enemySpawnType1];
 
-        enemyNameSecond.text = enemiesNames[enemySpawnType2].ToString();
-        enemyDescSecond.text = enemiesDescriptions[enemySpawnType2].ToString();
+        enemyNameSecond.text = enemiesNames[enemySpawnType2];
+        enemyDescSecond.text = enemiesDescriptions[enemySpawnType2];
 
         enemySpawnCooldownInSeconds1 = enemySpawnCooldownsInSeconds[enemySpawnType1];
         enemySpawnCooldownInSeconds2 = enemySpawnCooldownsInSeconds[enemySpawnType2];

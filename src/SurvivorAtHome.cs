@@ -123,7 +123,7 @@ public class SurvivorAtHome : MonoBehaviour
         GameObject newText = Instantiate(unitSpeechTextPrefab, newPosition, Quaternion.identity);
         newText.transform.SetParent(speechCanvasGameObject.transform);
         // Shows one of the quotes at random. unitQuotes must not be empty.
-        newText.GetComponentInChildren<UnityEngine.UI.Text>().text = unitQuotes[UnityEngine.Random.Range(0, unitQuotes.Length)].ToString();
+        newText.GetComponentInChildren<UnityEngine.UI.Text>().text = unitQuotes[UnityEngine.Random.Range(0, unitQuotes.Length)];
         Destroy(newText.gameObject, 3f);
 
 

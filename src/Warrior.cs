@@ -169,7 +169,7 @@ public class Warrior : MonoBehaviour {
 		Vector3 floatingTextPosition = new Vector3(myCamera.WorldToScreenPoint(transform.position).x + textOffset, myCamera.WorldToScreenPoint(transform.position).y, 0.0f);
 		GameObject speechText = Instantiate(unitSpeechTextPrefab, floatingTextPosition , Quaternion.identity);
 		speechText.transform.SetParent(speechCanvasGameObject.transform);
-		speechText.GetComponentInChildren<Text>().text = unitQuotes[Random.Range(0, unitQuotes.Length)].ToString();
+		speechText.GetComponentInChildren<Text>().text = unitQuotes[Random.Range(0, unitQuotes.Length)];
 		Destroy(speechText.gameObject, 3);
 	}
 	public void HighlightOnHit ()
