@@ -47,7 +47,6 @@ public class BirdWarrior : MonoBehaviour
         // from the origin.
         transform.Translate((transform.position - Vector3.zero) * Time.deltaTime * movementSpeed);
         transform.RotateAround(Vector3.zero, Vector3.forward, rotationSpeed * Time.deltaTime);
-        // ALL OF THE REQURED CODE ABOVE
     }
 
     public void SetTargetDirection(float targetAngle, float enemySpawnX, float enemySpawnY)
@@ -66,11 +65,11 @@ public class BirdWarrior : MonoBehaviour
         enemyCurrentHealth -= damageDone;
         // Square root of the fraction this hit leaves, e.g. 10 down to 2.5 health gives 0.5; Abs
         // keeps overkill from producing NaN.
-        float damagePercentage = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth + damageDone)));
+        float spriteScale = Mathf.Sqrt(Mathf.Abs(enemyCurrentHealth / (enemyCurrentHealth + damageDone)));
         GameObject damagedEnemy = gameObject.transform.GetChild(0).gameObject;
         // The child shrinks multiplicatively, so after several hits its scale follows the health
         // ratio.
-        damagedEnemy.transform.localScale = new Vector3(damagedEnemy.transform.localScale.x * damagePercentage, damagedEnemy.transform.localScale.y * damagePercentage, damagedEnemy.transform.localScale.z);
+        damagedEnemy.transform.localScale = new Vector3(damagedEnemy.transform.localScale.x * spriteScale, damagedEnemy.transform.localScale.y * spriteScale, damagedEnemy.transform.localScale.z);
         // Health below 1 counts as dead, so fractional remainders under 1 also kill.
         if (enemyCurrentHealth < 1)
         {
