@@ -338,10 +338,10 @@ public class SiegeManager : MonoBehaviour
         GetComponent<TurretLauncher>().isLaunched = false; //the launcher is switched off after the turret has been launched
         GetComponent<TurretLauncher>().flyingSpeed = 0f;
 
-        GameObject newTurret = GameObject.FindWithTag("Turret");
-        newTurret.GetComponent<PlayersTurret>().hasTarget = false;
+        GameObject taggedTurret = GameObject.FindWithTag("Turret");
+        taggedTurret.GetComponent<PlayersTurret>().hasTarget = false;
 
-        currencyCollected = newTurret.GetComponent<DiggingManager>().resourceCollected;
+        currencyCollected = taggedTurret.GetComponent<DiggingManager>().resourceCollected;
         currencyObtainedText.text = currencyCollected.ToString();
         levelResultText.text = "LEVEL COMPLETED";
         bonusCurrencyForAdsText.text = string.Empty;
@@ -351,7 +351,7 @@ public class SiegeManager : MonoBehaviour
 
         // Reuses the failure flag to stop spawning and turret targeting.
         isSiegeFailed = true;
-        newTurret.GetComponent<PlayersTurret>().isSiegeFailed = true;
+        taggedTurret.GetComponent<PlayersTurret>().isSiegeFailed = true;
         isNewGame = true;
 
         // isNewGame and isNewMission are both set true so the next level rolls a new lineup.
@@ -366,7 +366,7 @@ public class SiegeManager : MonoBehaviour
         GetComponent<TurretLauncher>().LaunchTheTurretInvoked();
         // The tagged turret is destroyed 1 s later, which is the same time as launchingInvokeDelay
         // at its default.
-        Destroy(newTurret.gameObject, 1.0f);
+        Destroy(taggedTurret.gameObject, 1.0f);
 
     }
 
