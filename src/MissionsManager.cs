@@ -36,7 +36,6 @@ public class MissionsManager : MonoBehaviour
         // through that component.
         currentMissionNumber = myMetaGameManager.GetComponent<MetaGameManager>().currentMissionNumber;
 
-        isNewMission = true;
         isNewMission = myMetaGameManager.GetComponent<MetaGameManager>().isNewMission;
         if (isNewMission == true)
         {

@@ -119,8 +119,6 @@ public class SiegeManager : MonoBehaviour
             lastLineupUnlocked = firstEnemiesLineup.Length - 1;
         }
 
-        // This placeholder is overwritten straight away by the saved value.
-        previousEnemiesLineup = 1;
         previousEnemiesLineup = myMetaGameManager.GetComponent<MetaGameManager>().previousEnemiesLineup;
 
         // A new game picks a fresh lineup and saves it; a resumed game reuses the saved enemy
